@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Brushes Object", menuName = "Pottery Resource/Create Brushes", order = 3)]
+public class TALTADORBrushesResources:TALTADORResource
+{
+	public Sprite[] m_Brushes;
+}
