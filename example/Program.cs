@@ -111,12 +111,8 @@ public static class Program {
 		Say("escape", "exit prompt " + (opened ? "opened" : "not opened") + ", then " + (s.m_Menu.m_ExitPanel.activeSelf ? "still open" : "closed"));
 
 		s.m_Menu.OnExitApplication();
-		int frames = 0;
-		while(!PlayerLoop.quitting) {
-			PlayerLoop.RunFrame(1 / 30f);
-			frames++;
-		}
-		Say("exit", "quit; the loop stopped after " + frames + " more frames");
+		while(!PlayerLoop.quitting) PlayerLoop.RunFrame(1 / 30f);
+		Say("exit", "the application quit and the loop stopped");
 	}
 
 	static void Say(string pStep, string pResult) {

@@ -5,32 +5,33 @@ using Xunit;
 
 public class MenuTests : SceneTest {
 	[Fact]
-	public void FadesReachTheirTargetAndCompleteOnce() {
+	public void FadesAndMovesReachTheirTarget() {
 		GameObject panel = s.m_Menu.m_MorePanel;
 		panel.SetActive(true);
-		int completed = 0;
-		panel.GetComponent<TALTADORFade>().Fade(1, 0.5f).OnComplete = () => completed++;
+		panel.GetComponent<TALTADORFade>().Fade(1, 0.5f);
 		Light light = s.m_Menu.m_SecondaryLight.GetComponent<Light>();
 		light.GetComponent<TALTADORFade>().Fade(new Color(1, 0, 0), 0.5f);
 		s.m_CameraFade.MoveTo(new Vector3(3, 2, 1), 0.5f);
 		Scene.Run(1);
 		Assert.Equal(1, panel.GetComponent<CanvasGroup>().alpha);
-		Assert.Equal(1, completed);
 		Assert.Equal(new Color(1, 0, 0), light.color);
 		Assert.Equal(new Vector3(3, 2, 1), s.m_CameraFade.transform.position);
 	}
 
 	[Fact]
-	public void OnCompleteIsNotCalledWhenDisabledFirst() {
-		GameObject panel = s.m_Menu.m_MorePanel;
-		panel.SetActive(true);
-		int completed = 0;
-		panel.GetComponent<TALTADORFade>().Fade(1, 0.5f).OnComplete = () => completed++;
+	public void OnCompleteIsCalledOnceAndNotWhenDisabledFirst() {
+		GameObject[] panels = { s.m_Menu.m_MorePanel, s.m_Menu.m_SettingsPanel };
+		int[] completed = new int[2];
+		for(int i = 0; i < 2; i++) {
+			int panel = i;
+			panels[i].SetActive(true);
+			panels[i].GetComponent<TALTADORFade>().Fade(1, 0.5f).OnComplete = () => completed[panel]++;
+		}
 		Scene.Run(0.2f);
-		panel.SetActive(false);
-		panel.SetActive(true);
+		panels[1].SetActive(false);
+		panels[1].SetActive(true);
 		Scene.Run(1);
-		Assert.Equal(0, completed);
+		Assert.Equal(new[] { 1, 0 }, completed);
 	}
 
 	[Fact]
