@@ -59,7 +59,7 @@ public static class Program {
 		Scene.Run(0.1f);
 		LeanTouch.Release();
 		Say("pattern", "brush " + s.m_Decal.m_Brush.name + ", cursor followed to " + s.m_Decal.m_Cursor.transform.position + "; patterns on the pot "
-			+ s.m_Pot.transform.Cast<Transform>().Count(t => t.GetComponent<SpriteRenderer>() != null));
+			+ s.Patterns());
 		s.m_Menu.OnClosePatternsPanel();
 		Scene.Run(1.5f);
 
@@ -85,7 +85,7 @@ public static class Program {
 		s.m_Menu.OnBackToMenuFromWinningScreen();
 		Scene.Run(2.5f);
 		Say("back", "height scale " + s.m_Pot.transform.localScale.y.ToString("0.00") + ", white vertices " + mesh.colors.Count(c => c.Equals(Color.white)) + " of " + mesh.colors.Length
-			+ ", patterns " + s.m_Pot.transform.Cast<Transform>().Count(t => t.GetComponent<SpriteRenderer>() != null) + ", pot " + s.m_Pot.GetComponent<MeshRenderer>().sharedMaterial.name
+			+ ", patterns " + s.Patterns() + ", pot " + s.m_Pot.GetComponent<MeshRenderer>().sharedMaterial.name
 			+ ", base " + s.m_Winning.m_BaseObject.GetComponent<MeshRenderer>().sharedMaterial.name + ", main menu " + (s.m_Menu.m_MainMenuPanel.activeSelf ? "shown" : "hidden"));
 
 		s.m_Menu.OnOpenShop();

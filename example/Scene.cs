@@ -199,6 +199,11 @@ public class Scene {
 		return Camera.main.WorldToScreenPoint(m_Pot.transform.TransformPoint(new Vector3(0, pHeight, 0)));
 	}
 
+	/// <summary>The patterns stamped on the pot: its children with a SpriteRenderer.</summary>
+	public int Patterns() {
+		return m_Pot.transform.Cast<Transform>().Count(t => t.GetComponent<SpriteRenderer>() != null);
+	}
+
 	/// <summary>The radius of the pot's ring at a height, from its first vertex there.</summary>
 	public static float Radius(Mesh pMesh, float pHeight) {
 		Vector3 v = pMesh.vertices.First(p => MathF.Abs(p.y - pHeight) < 0.01f);

@@ -6,8 +6,6 @@ using Xunit;
 public class ClayTests : SceneTest {
 	Mesh mesh { get { return s.m_Pot.GetComponent<MeshFilter>().mesh; } }
 
-	int Patterns() { return s.m_Pot.transform.Cast<Transform>().Count(t => t.GetComponent<SpriteRenderer>() != null); }
-
 	void Drag(float pFromX, float pToX, float pUp) {
 		Vector3 at = s.OnScreen(1);
 		LeanTouch.Press(new Vector2(at.x + pFromX, at.y));
@@ -58,7 +56,7 @@ public class ClayTests : SceneTest {
 		s.m_Menu.OnResetClicked();
 		Scene.Run(0.1f);
 		Assert.All(mesh.colors, c => Assert.Equal(Color.white, c));
-		Assert.Equal(0, Patterns());
+		Assert.Equal(0, s.Patterns());
 	}
 
 	[Fact]
@@ -72,13 +70,13 @@ public class ClayTests : SceneTest {
 		Transform cursor = s.m_Decal.m_Cursor.transform;
 		Assert.InRange((cursor.position - s.m_Pot.transform.TransformPoint(new Vector3(0, 1.5f, 0))).magnitude, 0, 0.01f);
 		LeanTouch.Release();
-		Assert.Equal(1, Patterns());
+		Assert.Equal(1, s.Patterns());
 		Assert.Same(s.m_Decal.m_Brush, s.m_Pot.GetComponentInChildren<SpriteRenderer>().sprite);
 		Assert.False(cursor.gameObject.activeSelf);
 
 		s.m_Menu.OnResetClicked();
 		Scene.Run(0.1f);
-		Assert.Equal(0, Patterns());
+		Assert.Equal(0, s.Patterns());
 	}
 
 	[Fact]
@@ -96,7 +94,7 @@ public class ClayTests : SceneTest {
 		Scene.Run(0.1f);
 		Assert.All(mesh.colors, c => Assert.Equal(Color.white, c));
 		Assert.Equal(1, s.m_Pot.transform.localScale.y);
-		Assert.Equal(0, Patterns());
+		Assert.Equal(0, s.Patterns());
 	}
 
 	[Fact]
