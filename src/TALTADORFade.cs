@@ -15,6 +15,7 @@ public class TALTADORFade : MonoBehaviour {
 
 
 	public TALTADORFade Fade( float to, float duration) {
+		OnComplete = null;
 		m_Time = 0;
 		m_Duration = duration;
 
@@ -39,6 +40,7 @@ public class TALTADORFade : MonoBehaviour {
 	}
 
 	public TALTADORFade Fade(Color to , float duration) {
+		OnComplete = null;
 		m_Time = 0;
 		m_Duration = duration;
 		
@@ -49,6 +51,7 @@ public class TALTADORFade : MonoBehaviour {
 	}
 
 	public TALTADORFade MoveTo(Vector3 to , float duration) {
+		OnComplete = null;
 		m_Time = 0;
 		m_Duration = duration;
 
@@ -67,8 +70,8 @@ public class TALTADORFade : MonoBehaviour {
 			yield return null;
 		}
 
-		// OnComplete is cleared after one call, so it must be set again after every Fade or
-		// MoveTo. It is never called if the object is disabled first.
+		// OnComplete is cleared after one call and by every Fade or MoveTo, so it must be set again
+		// after each. It is never called if the object is disabled first.
 		if(OnComplete != null) {
 			OnComplete();
 			OnComplete = null;

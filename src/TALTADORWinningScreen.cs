@@ -76,6 +76,7 @@ public class TALTADORWinningScreen : MonoBehaviour
     }
 
     private NativeShare m_Share;
+    private Sprite m_Photo;
     private void Start()
     {
         m_Share = gameObject.AddComponent<NativeShare>();
@@ -101,8 +102,14 @@ public class TALTADORWinningScreen : MonoBehaviour
         tex.Apply();
         RenderTexture.active = null;
         //render
+        // The last round's photo is released before this one takes its place.
+        if(m_Photo != null)
+        {
+            Destroy(m_Photo.texture);
+            Destroy(m_Photo);
+        }
         Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
-        m_PhotoImageHolder.sprite = sp;
+        m_PhotoImageHolder.sprite = m_Photo = sp;
 
         //activate ui results
         m_PhotoCamera.gameObject.SetActive(false);
