@@ -55,7 +55,7 @@ public class TALTADORResourceManager : MonoBehaviour
     int counter = 0;
     foreach(TALTADORMaterialResource res in m_Materials)
     {
-      GameObject tab = (GameObject)Instantiate(m_MaterialsHeaderToggleTemplate);
+      GameObject tab = Instantiate(m_MaterialsHeaderToggleTemplate);
       tab.transform.FindChild("Label").GetComponent<Text>().text = res.m_GroupName;
       tab.SetActive(true);
       tab.transform.parent = m_MaterialsHeadersPanel.transform;
@@ -91,7 +91,7 @@ public class TALTADORResourceManager : MonoBehaviour
     //add new prefabs from the new library
     foreach(TALTADORMaterialResource.TALTADORMaterial m in res.m_Materials)
     {
-      GameObject toggle = (GameObject) Instantiate(m_MaterialsToggleTemplate);
+      GameObject toggle = Instantiate(m_MaterialsToggleTemplate);
       toggle.SetActive(true);
       toggle.transform.FindChild("Background").GetComponent<Image>().sprite = m.m_ClayMaterialPreview;
       toggle.GetComponentInChildren<TALTADORMaterialToggle>().m_Resource = res;
@@ -112,7 +112,7 @@ public class TALTADORResourceManager : MonoBehaviour
     int counter = 0;
     foreach(TALTADORBrushesResources res in m_Brushes)
     {
-      GameObject tab = (GameObject)Instantiate(m_BrushesHeaderToggleTemplate);
+      GameObject tab = Instantiate(m_BrushesHeaderToggleTemplate);
       tab.transform.FindChild("Label").GetComponent<Text>().text = res.m_GroupName;
       tab.SetActive(true);
       tab.transform.parent = m_BrushesHeadersPanel.transform;
@@ -147,7 +147,7 @@ public class TALTADORResourceManager : MonoBehaviour
     int counter = 0;
     foreach(Sprite s in res.m_Brushes)
     {
-      GameObject toggle = (GameObject) Instantiate(m_BrushesToggleTemplate);
+      GameObject toggle = Instantiate(m_BrushesToggleTemplate);
       toggle.GetComponent<TALTADORBrushToggle>().m_Resource = res;
       toggle.GetComponent<TALTADORBrushToggle>().m_Index = counter;
       counter++;
@@ -168,7 +168,7 @@ public class TALTADORResourceManager : MonoBehaviour
     int counter = 0;
     foreach(TALTADORColorResource res in m_Colors)
     {
-      GameObject tab = (GameObject)Instantiate(m_ColorsHeaderToggleTemplate);
+      GameObject tab = Instantiate(m_ColorsHeaderToggleTemplate);
       tab.transform.FindChild("Label").GetComponent<Text>().text = res.m_GroupName;
       tab.SetActive(true);
       tab.transform.parent = m_ColorsHeadersPanel.transform;
@@ -203,7 +203,7 @@ public class TALTADORResourceManager : MonoBehaviour
     int counter = 0;
     foreach(Color color in res.m_Colors)
     {
-      GameObject toggle = (GameObject) Instantiate(m_ColorsToggleTemplate);
+      GameObject toggle = Instantiate(m_ColorsToggleTemplate);
       toggle.SetActive(true);
       toggle.GetComponent<TALTADORColorToggle>().m_Resource = res;
       toggle.GetComponent<TALTADORColorToggle>().m_Index = counter;

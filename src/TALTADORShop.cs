@@ -45,7 +45,7 @@ public class TALTADORShop : MonoBehaviour
     {
       if(r.IsLocked)
       {
-        GameObject g = (GameObject)GameObject.Instantiate(m_ShopTemplatePanel);
+        GameObject g = GameObject.Instantiate(m_ShopTemplatePanel);
         g.SetActive(true);
         g.GetComponent<ENKIAPPanel>().InitPanel(r);
         g.transform.parent = m_ContentPanel.transform;
